@@ -13,7 +13,6 @@ using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Core.Database;
 using ExcelX.ExcelLib;
-using ReflectionStudio.Controls.DataGridControl;
 
 namespace WPFExcelReport
 {

@@ -11,7 +11,6 @@ using System.Data.OracleClient;
 using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Helpers;
 using ReflectionStudio.Core.Database;
-using ReflectionStudio.Component;
 using ExcelX.ExcelLib;
 using WPFExcelReport;
 

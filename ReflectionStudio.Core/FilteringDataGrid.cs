@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Controls;
+
+namespace Labs.Filtering
+{
+    public class FilteringDataGrid : DataGrid
+    {
+    }
+}
