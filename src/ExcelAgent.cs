@@ -26,7 +26,7 @@ namespace ExcelX.ExcelLib
 
         /// <summary>
         /// Copies the sheet tableName into a new last sheet lotName and saves the workbook as fileName
-        /// in the company's report folder. The last two texts are kept for the callers' form.
+        /// in the company's report folder. The last two texts, empty from every caller, are not read.
         /// </summary>
         public void CreateNewSheet(string fileName, string tableName, string lotName, string strHeader, string strFooter)
         {
@@ -37,6 +37,9 @@ namespace ExcelX.ExcelLib
             _wb.SaveAs(@"C:\intex.w\Report\" + Company + @"\" + fileName);
         }
 
+        /// <summary>
+        /// Writes text into one cell of the new sheet; blnFormat, false from every caller, is not read.
+        /// </summary>
         public void SetCellValue(int row, int column, string text, bool blnFormat)
         {
             ((Excel.Range)_ws.Cells[row, column]).Value2 = text;
