@@ -182,9 +182,9 @@ namespace Microsoft.Office.Interop.Excel
                 string text = null;
                 for (int i = firstRow; i <= lastRow; i++)
                 {
+                    IRow row = sheet.GetRow(i);
                     for (int j = firstColumn; j <= lastColumn; j++)
                     {
-                        IRow row = sheet.GetRow(i);
                         string cell = row == null ? "" : Convert.ToString(row.GetCell(j));
                         if (text != null && text != cell)
                         {
