@@ -28,7 +28,7 @@ namespace WPFExcelReport
         }
 
         /// <summary>
-        /// Finishes the workbook by PrintType: JustExcel saves it, DirectPrint prints it, OpenExcel shows it in Excel.
+        /// Finishes the workbook by PrintType: JustExcel saves it and DirectPrint prints it, each then quitting Excel; OpenExcel shows it in Excel.
         /// </summary>
         public virtual void WriteExcelReport(string fileType)
         {
@@ -38,9 +38,11 @@ namespace WPFExcelReport
                 {
                     case "JustExcel":
                         exAgent._wb.Save();
+                        exAgent.Quit();
                         break;
                     case "DirectPrint":
                         exAgent._ws.PrintOut();
+                        exAgent.Quit();
                         break;
                     case "OpenExcel":
                         exAgent._app.Visible = true;

@@ -53,6 +53,20 @@ namespace ExcelX.ExcelLib
             return Convert.ToString(_ws.get_Range(_ws.Cells[rowStart, columnStart], _ws.Cells[rowEnd, columnEnd]).Text);
         }
 
+        /// <summary>
+        /// Closes the workbook unsaved, quits Excel and lets go of it, so that no hidden Excel stays running.
+        /// </summary>
+        public void Quit()
+        {
+            _wb.Close(false);
+            _app.Quit();
+            _ws = null;
+            _wb = null;
+            _app = null;
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         public void HideRows(int rowStart, int columnStart, int rowEnd, int columnEnd)
         {
             _ws.get_Range(_ws.Cells[rowStart, columnStart], _ws.Cells[rowEnd, columnEnd]).EntireRow.Hidden = true;

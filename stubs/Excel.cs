@@ -3,6 +3,7 @@
 // workbook work on real .xls files with NPOI. A Windows path C:\a\b is read as a/b under the program's
 // own folder. Printing (a device) writes each row of the printed sheet, tab-separated, to standard output.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -18,15 +19,30 @@ namespace Microsoft.Office.Interop.Excel
         {
             Workbooks = new Workbooks();
         }
+
+        /// <summary>Ends Excel: the workbooks still open close unsaved.</summary>
+        public void Quit()
+        {
+            Workbooks.open.Clear();
+        }
     }
 
     public class Workbooks
     {
+        internal List<Workbook> open = new List<Workbook>();
+
+        public int Count
+        {
+            get { return open.Count; }
+        }
+
         public Workbook Open(string Filename)
         {
             using (FileStream stream = File.OpenRead(Workbook.LocalPath(Filename)))
             {
-                return new Workbook(new HSSFWorkbook(stream), Filename);
+                Workbook workbook = new Workbook(new HSSFWorkbook(stream), Filename, this);
+                open.Add(workbook);
+                return workbook;
             }
         }
     }
@@ -34,13 +50,15 @@ namespace Microsoft.Office.Interop.Excel
     public class Workbook
     {
         internal HSSFWorkbook book;
+        private Workbooks workbooks;
 
         public string FullName { get; private set; }
         public Sheets Worksheets { get; private set; }
 
-        internal Workbook(HSSFWorkbook book, string fullName)
+        internal Workbook(HSSFWorkbook book, string fullName, Workbooks workbooks)
         {
             this.book = book;
+            this.workbooks = workbooks;
             FullName = fullName;
             Worksheets = new Sheets(this);
         }
@@ -65,6 +83,12 @@ namespace Microsoft.Office.Interop.Excel
         {
             FullName = (string)Filename;
             Save();
+        }
+
+        /// <summary>Closes the workbook without saving it (SaveChanges is false from every caller).</summary>
+        public void Close(object SaveChanges)
+        {
+            workbooks.open.Remove(this);
         }
     }
 

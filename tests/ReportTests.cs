@@ -9,10 +9,12 @@ using NPOI.SS.UserModel;
 using ReflectionStudio.Core.Database;
 using WPFExcelReport;
 using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
 
 public class ReportTests
 {
     private DataSet setUI = QueryTests.Query(QueryTests.December(), "2026", "12", "1", "2026", "12", "10");
+    private Excel.Application excel;
 
     /// <summary>Makes the report as GenerateReport does.</summary>
     private BBMOVINReport Report(string PrintType)
@@ -24,6 +26,7 @@ public class ReportTests
         dicParamater["ExcelFile"] = @"ZENVAREL\ZENVARELInventory.xls";
         BBMOVINData m_DataX = new BBMOVINData(dicParamater);
         m_DataX.exAgent._app.Visible = false;
+        excel = m_DataX.exAgent._app;
         BBMOVINReport m_rpt = new BBMOVINReport(dicParamater);
         m_rpt.dsSource = setUI;
         m_rpt.PrintType = PrintType;
@@ -40,7 +43,9 @@ public class ReportTests
     [Fact]
     public void ReportSavesTheRowsInANewSheet()
     {
-        Report("JustExcel");
+        BBMOVINReport m_rpt = Report("JustExcel");
+        Assert.Equal(0, excel.Workbooks.Count);
+        Assert.Null(m_rpt.exAgent._app);
 
         string thedate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
         using (FileStream stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "intex.w", "Report", "ZENVAREL", "Warehouse", "每日浆纱生产" + thedate + ".xls")))
@@ -76,6 +81,7 @@ public class ReportTests
         {
             Console.SetOut(console);
         }
+        Assert.Equal(0, excel.Workbooks.Count);
 
         string[] lines = printer.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
         Assert.Equal(new[] { lines[0], Row(0), Row(1), Row(2) }, lines);
