@@ -60,7 +60,7 @@ namespace WPFExcelReport
                 this.dicParamater = dicParamater;
 
                 OracleDB = (OracleConnection)dicParamater["OracleDB"];
-                proxy = ((IntexReptServBLClient)(dicParamater["proxy"]));
+                proxy = (IntexReptServBLClient)dicParamater["proxy"];
 
                 orlReadCommand = OracleDB.CreateCommand();
                 orlReadCommand.Parameters.Add("OrdNum", OracleType.NVarChar).Value = "";
@@ -99,16 +99,16 @@ namespace WPFExcelReport
                 setUI.Clear();
                 setUI.AcceptChanges();
                 
-                string b4y = txtBYEAR.Text.ToString();
-                string b4m = m_Data.Right("00" + txtBMONTH.Text.ToString(), 2);
-                string b4d = m_Data.Right("00" + txtBDAY.Text.ToString(), 2);
+                string b4y = txtBYEAR.Text;
+                string b4m = m_Data.Right("00" + txtBMONTH.Text, 2);
+                string b4d = m_Data.Right("00" + txtBDAY.Text, 2);
 
-                string enty = txtEYEAR.Text.ToString();
-                string entm = m_Data.Right("00" + txtEMONTH.Text.ToString(), 2);
-                string entd = m_Data.Right("00" + txtEDAY.Text.ToString(), 2);
+                string enty = txtEYEAR.Text;
+                string entm = m_Data.Right("00" + txtEMONTH.Text, 2);
+                string entd = m_Data.Right("00" + txtEDAY.Text, 2);
 
-                string b4date = b4y + m_Data.Right("00" + b4m, 2) + m_Data.Right("00" + b4d.ToString(), 2);
-                string entdate = enty + m_Data.Right("00" + entm, 2) + m_Data.Right("00" + entd.ToString(), 2);
+                string b4date = b4y + m_Data.Right("00" + b4m, 2) + m_Data.Right("00" + b4d, 2);
+                string entdate = enty + m_Data.Right("00" + entm, 2) + m_Data.Right("00" + entd, 2);
 
                 dwUI["WBSRTDATE"] = b4date;
                 dwUI["WBENTDATE"] = entdate;
