@@ -53,14 +53,14 @@ namespace WPFExcelReport
         }
 
 
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         { 
             try
             {
                 int x = xStart;
                 int y = yStart;
 
-                DataTable dtA = setSoruce.Tables["BBMOVIN"];
+                DataTable dtA = setSource.Tables["BBMOVIN"];
                 foreach (DataRow dr in dtA.Rows)
                 {
                     y = yStart; 
