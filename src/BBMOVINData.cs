@@ -122,7 +122,7 @@ namespace WPFExcelReport
                     
                     SetDefault(tbABPOS);
 
-                    String strBig5 = "";
+                    String strGB2312 = "";
                     String strField = "";
 
                     ListWGSummary = new List<WGSummary>();
@@ -135,17 +135,17 @@ namespace WPFExcelReport
                         System.Text.Encoding dstEncodingFormat = System.Text.Encoding.GetEncoding("gb2312");
 
                         byte[] tmp = srcEncodingFormat.GetBytes(dw[strField].ToString().Trim());
-                        strBig5 = dstEncodingFormat.GetString(tmp);
+                        strGB2312 = dstEncodingFormat.GetString(tmp);
 
-                        dw[strField] = strBig5;
+                        dw[strField] = strGB2312;
 
 
 
                         strField = "LSNAME1";
                         tmp = srcEncodingFormat.GetBytes(dw[strField].ToString().Trim());
-                        strBig5 = dstEncodingFormat.GetString(tmp);
+                        strGB2312 = dstEncodingFormat.GetString(tmp);
 
-                        dw[strField] = strBig5;
+                        dw[strField] = strGB2312;
                     }
 
                     setABPOS2.Merge(setRAWDATA);
